@@ -81,6 +81,7 @@ namespace CurtainCall2
         private frmSetup frmSet;
         private string sVibeMode = "Muted";
         private bool bUpdateTime = true;
+        private ArrayList stateNotifications = new ArrayList();
 
         protected override void Dispose(bool disposing)
         {
@@ -361,7 +362,7 @@ namespace CurtainCall2
             {
                 sCallDetails += "<Unknown> <";
             }
-            sCallDetails += SystemState.PhoneIncomingCallerNumber.ToString();
+            sCallDetails += SystemState.PhoneIncomingCallerNumber.ToString() + ">";
             lblCallerInfo.Text = sCallDetails;
 
             try
@@ -448,6 +449,27 @@ namespace CurtainCall2
             // Load ends with the form hidden and the key hook running.
             doNotShowForm();
         }
+        /// <summary>
+        /// Attaches the form's handlers to the phone's state notifications, kept for the form's life.
+        /// </summary>
+        private void registerStateNotifications()
+        {
+            watchState(SystemProperty.Time, Time_ChangeOccurred);
+            watchState(SystemProperty.PhoneIncomingCall, IncomingCall_ChangeOccurred);
+            watchState(SystemProperty.PhoneIncomingCallerName, CallerName_ChangeOccurred);
+            watchState(SystemProperty.PhoneIncomingCallerContact, CallerContact_ChangeOccurred);
+            watchState(SystemProperty.PhoneCallTalking, CallTalking_ChangeOccurred);
+            watchState(SystemProperty.PhoneCallCalling, NewCall_ChangeOccurred);
+            watchState(SystemProperty.DisplayRotation, Display_ChangeOccurred);
+            watchState(SystemProperty.PowerBatteryState, BattState_ChangeOccurred);
+            watchState(SystemProperty.ActiveApplication, ActiveApp_ChangeOccurred);
+        }
+        private void watchState(SystemProperty property, ChangeEventHandler handler)
+        {
+            SystemStatus = new SystemState(property);
+            SystemStatus.Changed += handler;
+            stateNotifications.Add(SystemStatus);
+        }
         private void PowerStatusHandler(object sender, EventArgs e)
         {
             try
@@ -507,7 +529,7 @@ namespace CurtainCall2
 
 
         /// <summary>
-        /// "Y" exits, "C" opens setup and "D" toggles Do Not Disturb. Any other result, or a non-OK
+        /// "close" exits, "restart" opens setup and "top" toggles Do Not Disturb. Any other result, or a non-OK
         /// dialog, only disposes the dialog.
         /// </summary>
         private void picX_DoubleClick(object sender, EventArgs e)
@@ -517,7 +539,7 @@ namespace CurtainCall2
                 frmCls = new frmClose(CCVersion, this);
                 if (frmCls.ShowDialog() == DialogResult.OK)
                 {
-                   if(frmCls.Result.Equals("Y"))
+                   if(frmCls.Result.Equals("close"))
                    {
                       // Shows the other interface and removes the key hook before exiting, so keys
                       // are not left blocked.
@@ -525,7 +547,7 @@ namespace CurtainCall2
                       pwrN.Stop();
                       Application.Exit();
                    }
-                   if (frmCls.Result.Equals("C"))
+                   if (frmCls.Result.Equals("restart"))
                    {
                        frmSet = new frmSetup(ds);
                        // Cancel replaces ds with a fresh read of the data file. Otherwise the
@@ -542,7 +564,7 @@ namespace CurtainCall2
                        frmSet.Dispose();
                        frmSet.Dispose();
                    }
-                   if(frmCls.Result.Equals("D"))
+                   if(frmCls.Result.Equals("top"))
                    {
                       // Turning on picks vibrate or muted from VibeMode. Turning off restores the
                       // normal profile. The control flag and the form flag are kept equal.
@@ -584,6 +606,7 @@ namespace CurtainCall2
             {
                 if (SystemState.PhoneIncomingCall)
                 {
+                    uninstallHook();
                     PhoneFunctions.PhoneCall.Answer();
                 }
                 BackColor = Color.Black;
@@ -622,7 +645,7 @@ namespace CurtainCall2
         }
         public void CallerName_ChangeOccurred(object sender, Microsoft.WindowsMobile.Status.ChangeEventArgs args)
         {
-            lblCallerInfo.Text = SystemState.PhoneIncomingCallerName + " <" + SystemState.PhoneIncomingCallerNumber;
+            lblCallerInfo.Text = SystemState.PhoneIncomingCallerName + " <" + SystemState.PhoneIncomingCallerNumber + ">";
         }
         public void CallerContact_ChangeOccurred(object sender, Microsoft.WindowsMobile.Status.ChangeEventArgs args)
         {

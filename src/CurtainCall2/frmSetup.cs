@@ -271,7 +271,7 @@ namespace CurtainCall2
 		private void AssignConfigurationValues(string wayToWork)
         {
             string codeBase = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
-            string[] array = codeBase.Split('\\');
+            string[] array = new Uri(codeBase).LocalPath.Split('\\', '/');
             // The marker file sits under "\Application Files\" in a folder named after the
             // assembly's folder minus its last five characters. For example, a folder
             // "Sample12345" gives "\Application Files\Sample\fileAction.txt". A folder name

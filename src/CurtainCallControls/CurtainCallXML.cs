@@ -115,7 +115,7 @@ namespace CurtainCallControls
         public string GetAssemblyPath()
         {
             // CodeBase gives the assembly's own file, and GetDirectoryName removes the file name.
-            string path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string path = Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
             return path;
         }

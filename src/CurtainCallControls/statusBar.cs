@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using Microsoft.WindowsMobile.PocketOutlook;
-using Microsoft.WindowsMobile.PocketOutlook.MessageInterception;
 using Microsoft.WindowsMobile.Status;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
@@ -23,6 +22,9 @@ namespace CurtainCallControls
 
         /// <summary>Used to get and set the different system states.</summary>
         SystemState state;
+
+        /// <summary>Keeps the state notifications that doCharging registers for the control's life.</summary>
+        private ArrayList stateChanges = new ArrayList();
 
         /// <summary>Used to get and estimate the various charging levels.</summary>
         SYSTEM_POWER_STATUS_EX2 systemPwrStat = new SYSTEM_POWER_STATUS_EX2();
@@ -96,6 +98,25 @@ namespace CurtainCallControls
             phonetypeDisplay();
         }
         #endregion Init Function
+
+        /// <summary>Registers the change handlers that keep the indicators current.</summary>
+        private void doCharging()
+        {
+            watchState(SystemProperty.PowerBatteryState, Battery_Charging);
+            watchState(SystemProperty.PowerBatteryStrength, batterySignal);
+            watchState(SystemProperty.PhoneHomeService, signal_change);
+            watchState(SystemProperty.PhoneRoaming, signal_change);
+            watchState(SystemProperty.PhoneNoService, signal_change);
+            watchState(SystemProperty.PhoneSearchingForService, signal_change);
+            watchState(SystemProperty.PhoneSignalStrength, signalStrength_change);
+        }
+
+        private void watchState(SystemProperty property, ChangeEventHandler handler)
+        {
+            state = new SystemState(property);
+            state.Changed += handler;
+            stateChanges.Add(state);
+        }
 
         #region Refresh Control
 

@@ -34,5 +34,25 @@ namespace CurtainCall2.Properties
                 resourceCulture = value;
             }
         }
+
+        internal static string toolhelpthrow
+        {
+            get { return CachedResourceManager.GetString("toolhelpthrow", resourceCulture); }
+        }
+
+        internal static string createtoolhelpthrow
+        {
+            get { return CachedResourceManager.GetString("createtoolhelpthrow", resourceCulture); }
+        }
+
+        internal static string openprocessthrow
+        {
+            get { return CachedResourceManager.GetString("openprocessthrow", resourceCulture); }
+        }
+
+        internal static string terminateprocessthrow
+        {
+            get { return CachedResourceManager.GetString("terminateprocessthrow", resourceCulture); }
+        }
     }
 }
