@@ -29,12 +29,14 @@ namespace Microsoft.WindowsMobile.Status
     }
 
     /// <summary>
-    /// A notification raises Changed on the thread that made the first one (the UI thread) when
-    /// its line of the device file changes; Time follows the machine's clock by the minute.
+    /// A notification raises Changed on the thread that made it (the UI thread) when its line of
+    /// the device file changes; Time follows the machine's clock by the minute.
     /// </summary>
     public class SystemState
     {
-        private static readonly List<SystemState> watched = new List<SystemState>();
+        [ThreadStatic]
+        private static List<SystemState> watched;
+        [ThreadStatic]
         private static Timer poll;
         private static readonly Dictionary<string, string> registryWritten = new Dictionary<string, string>();
         private readonly SystemProperty property;
@@ -46,9 +48,9 @@ namespace Microsoft.WindowsMobile.Status
         {
             this.property = property;
             lastValue = Value(property);
-            watched.Add(this);
             if (poll == null)
             {
+                watched = new List<SystemState>();
                 poll = new Timer();
                 poll.Interval = 500;
                 poll.Tick += delegate
@@ -63,6 +65,7 @@ namespace Microsoft.WindowsMobile.Status
                 };
                 poll.Start();
             }
+            watched.Add(this);
         }
 
         private static object Value(SystemProperty property)
