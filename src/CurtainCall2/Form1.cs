@@ -529,8 +529,8 @@ namespace CurtainCall2
 
 
         /// <summary>
-        /// "close" exits, "restart" opens setup and "top" toggles Do Not Disturb. Any other result, or a non-OK
-        /// dialog, only disposes the dialog.
+        /// "close" exits, "restart" opens setup and "top" toggles Do Not Disturb. Any other result,
+        /// or a non-OK dialog, only disposes the dialog.
         /// </summary>
         private void picX_DoubleClick(object sender, EventArgs e)
         {
