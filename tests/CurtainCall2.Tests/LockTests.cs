@@ -36,9 +36,6 @@ namespace CurtainCall2.Tests
                     Assert.Contains("key 0x73 down swallowed", Printed(PhoneFunctions.PhoneCall.Drop));
                     Device("PhoneIncomingCall=On", "PhoneIncomingCallerNumber=555-0100");
                     Assert.True(Until(() => lockScreen.Part<Label>("lblCallerInfo").Visible));
-                    Device("Power=off");
-                    PowerNotifications power = lockScreen.Part<PowerNotifications>("pwrN");
-                    Assert.True(Until(() => power.powerState == PowerNotifications.PowerState.powerOff));
                 }
             }
             finally

@@ -46,10 +46,7 @@ namespace CurtainCall2.Tests
         public static void SwitchOnAgain()
         {
             if (File.ReadAllText(DeviceFile).Contains("Power=off"))
-            {
-                Device();
-                Thread.Sleep(600);
-            }
+                Printed(() => Device(), "coredll: power on");
         }
 
         public static object Call(object target, string method, params object[] args)
@@ -113,8 +110,11 @@ namespace CurtainCall2.Tests
         [DllImport("libc")] static extern int dup2(int fd, int fd2);
         [DllImport("libc")] static extern int close(int fd);
 
-        /// <summary>What the phone prints on standard output while the action runs.</summary>
-        public static string Printed(Action action)
+        /// <summary>
+        /// What the phone prints on standard output while the action runs, and after it until the
+        /// awaited text, for three seconds at most.
+        /// </summary>
+        public static string Printed(Action action, string awaited = "")
         {
             string file = Path.GetTempFileName();
             Console.Out.Flush();
@@ -124,6 +124,9 @@ namespace CurtainCall2.Tests
             try
             {
                 action();
+                DateTime end = DateTime.Now.AddSeconds(3);
+                while (!File.ReadAllText(file).Contains(awaited) && DateTime.Now < end)
+                    Thread.Sleep(50);
             }
             finally
             {
