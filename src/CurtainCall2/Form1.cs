@@ -671,7 +671,7 @@ namespace CurtainCall2
         }
         public void CallTalking_ChangeOccurred(object sender, Microsoft.WindowsMobile.Status.ChangeEventArgs args)
         {
-            if (bBlockCP && args.NewValue.ToString().Equals("false"))
+            if (bBlockCP && args.NewValue.ToString().Equals("0"))
             {
                 updateInterface();
             }
@@ -809,7 +809,7 @@ namespace CurtainCall2
             }
             // The soft input panel is turned off while locked.
             inputPanel1.Enabled = false;
-            IntPtr hFormHandle = FindWindow("Curtain Call", null);
+            IntPtr hFormHandle = FindWindow(null, "Curtain Call");
             ShowWindow(hFormHandle, 0);  //0- hidden; 1-show normal
             installHook();
         }

@@ -146,8 +146,8 @@ namespace CurtainCall2
 		private void saveEdit(int rowNumber)
         {
             this.btnSavePhone.Text = "New";
-            dsPhoneNumbers.Tables[0].Rows[rowNumber][0] = this.txtPhoneNumber.Text.ToString();
-            dsPhoneNumbers.Tables[0].Rows[rowNumber][1] = this.chkCallAllowOnce.Checked.ToString();
+            dsPhoneNumbers.Tables[0].DefaultView[rowNumber][0] = this.txtPhoneNumber.Text.ToString();
+            dsPhoneNumbers.Tables[0].DefaultView[rowNumber][1] = this.chkCallAllowOnce.Checked.ToString();
             dsPhoneNumbers.AcceptChanges();
             this.txtPhoneNumber.Text = "";
             this.chkCallAllowOnce.Checked = false;
@@ -236,11 +236,11 @@ namespace CurtainCall2
 
         private void dgPhoneNumbers_Click(object e, System.EventArgs s)
         {
-            // The grid's current row number is used directly as the index into Tables[0].Rows, so
-            // this relies on the grid listing rows in table order. Column 1 must hold "True" or
-            // "False", or Convert.ToBoolean throws FormatException.
-            this.txtPhoneNumber.Text = ((object)dsPhoneNumbers.Tables[0].Rows[dgPhoneNumbers.CurrentCell.RowNumber][0]).ToString();
-            this.chkCallAllowOnce.Checked = System.Convert.ToBoolean(((object)dsPhoneNumbers.Tables[0].Rows[dgPhoneNumbers.CurrentCell.RowNumber][1]).ToString());
+            // The grid's current row number indexes the table's default view, which the grid
+            // lists, so rows marked deleted are skipped as they are in the grid. Column 1 must hold
+            // "True" or "False", or Convert.ToBoolean throws FormatException.
+            this.txtPhoneNumber.Text = ((object)dsPhoneNumbers.Tables[0].DefaultView[dgPhoneNumbers.CurrentCell.RowNumber][0]).ToString();
+            this.chkCallAllowOnce.Checked = System.Convert.ToBoolean(((object)dsPhoneNumbers.Tables[0].DefaultView[dgPhoneNumbers.CurrentCell.RowNumber][1]).ToString());
             this.btnDeletePhone.Text = "Delete";
             this.btnDeletePhone.Enabled = true;
             this.btnSavePhone.Text = "Save";
@@ -260,7 +260,7 @@ namespace CurtainCall2
 
             if (deleteRow)
             {
-                dsPhoneNumbers.Tables[0].Rows[dgPhoneNumbers.CurrentCell.RowNumber].Delete();
+                dsPhoneNumbers.Tables[0].DefaultView[dgPhoneNumbers.CurrentCell.RowNumber].Delete();
             }
         }
 		/// <summary>
@@ -486,8 +486,9 @@ namespace CurtainCall2
         }
         private void btnCancel_Click(object e, System.EventArgs s)
         {
-            // This replaces the field with a fresh copy read from disk. The DataSet object the
-            // caller passed in keeps any edits already made to it.
+            // cancelEdit rolls back the uncommitted changes of the DataSet the caller passed in,
+            // then the field is replaced with a fresh copy read from disk.
+            cancelEdit();
             dsPhoneNumbers = curtainCallXML1.xmlFileToDataSet("\\application files\\CurtainCall2-Phonefunctions\\lookupphonenumbers.xml");
             DialogResult = DialogResult.Cancel;
             this.Close();

@@ -20,7 +20,7 @@ namespace CurtainCall2
         /// </summary>
         protected override void WndProc(ref Microsoft.WindowsCE.Forms.Message msg)
         {
-            Form1 curtainCall2Form = new Form1();
+            Form1 curtainCall2Form = (Form1)theFormRefered;
             if (curtainCall2Form.bBlockHardwareKeys)
             {
                 int iMsg = msg.Msg;

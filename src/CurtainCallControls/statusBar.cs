@@ -270,7 +270,7 @@ namespace CurtainCallControls
                 retBattery.Value = 100;
 
             // Set the visibility of the error icon.
-            if (SystemProperty.PowerBatteryState.ToString().Contains("AC"))
+            if (SystemState.PowerBatteryState.ToString().Contains("AC"))
                 pictureError.Visible = true;
             else
                 pictureError.Visible = false;
@@ -351,14 +351,14 @@ namespace CurtainCallControls
             {
                 lblphonetype.BackColor = System.Drawing.Color.Black;
                 lblphonetype.ForeColor = System.Drawing.Color.Khaki;
-                lblphonetype.Font = new Font(lblphonetype.Font.ToString(), lblphonetype.Font.Size, FontStyle.Regular
+                lblphonetype.Font = new Font(lblphonetype.Font.Name, lblphonetype.Font.Size, FontStyle.Regular
                );
             }
             else
             {
                 lblphonetype.BackColor = System.Drawing.Color.White;
                 lblphonetype.ForeColor = System.Drawing.Color.Black;
-                lblphonetype.Font = new Font(lblphonetype.Font.ToString(), lblphonetype.Font.Size, FontStyle.Bold
+                lblphonetype.Font = new Font(lblphonetype.Font.Name, lblphonetype.Font.Size, FontStyle.Bold
                );
             }
 

@@ -37,8 +37,8 @@ namespace CurtainCall2.Tests
             Assert.Equal(IntPtr.Zero, ProcessCE.WindowHandleGet("Closed Window"));
             Assert.NotEqual(IntPtr.Zero, ProcessCE.WindowHandleGet("TGCommonInterface"));
             string printed = Printed(() => { ProcessCE.HideApp("Calendar"); ProcessCE.MaximizeApp("TGCommonInterface"); });
-            Assert.Contains("ShowWindow(Calendar, 6)", printed);
-            Assert.Contains("ShowWindow(TGCommonInterface, 7)", printed);
+            Assert.Contains("ShowWindow(Calendar, 0)", printed);
+            Assert.Contains("ShowWindow(TGCommonInterface, 3)", printed);
         }
 
         [Fact]
@@ -59,21 +59,27 @@ namespace CurtainCall2.Tests
         }
 
         [Fact]
-        public void HotKeyMessagesAreSwallowedWhileHardwareKeysAreBlocked()
+        public void HotKeyMessagesAreSwallowedWhileTheFormBlocksHardwareKeys()
         {
-            internalMessageWindow window = new internalMessageWindow(null);
-            MethodInfo wndProc = typeof(internalMessageWindow).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
-            string printed = Printed(() =>
+            using (Form1 form = new Form1())
             {
-                foreach (int message in new[] { internalMessageWindow.WM_HOTKEY, 0x0010 })
+                internalMessageWindow window = new internalMessageWindow(form);
+                MethodInfo wndProc = typeof(internalMessageWindow).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+                Func<string> send = () => Printed(() =>
                 {
-                    Microsoft.WindowsCE.Forms.Message msg = new Microsoft.WindowsCE.Forms.Message();
-                    msg.Msg = message;
-                    wndProc.Invoke(window, new object[] { msg });
-                }
-            });
-            Assert.DoesNotContain("0x0312", printed);
-            Assert.Contains("message 0x0010 passed on", printed);
+                    foreach (int message in new[] { internalMessageWindow.WM_HOTKEY, 0x0010 })
+                    {
+                        Microsoft.WindowsCE.Forms.Message msg = new Microsoft.WindowsCE.Forms.Message();
+                        msg.Msg = message;
+                        wndProc.Invoke(window, new object[] { msg });
+                    }
+                });
+                string printed = send();
+                Assert.DoesNotContain("0x0312", printed);
+                Assert.Contains("message 0x0010 passed on", printed);
+                form.bBlockHardwareKeys = false;
+                Assert.Contains("message 0x0312 passed on", send());
+            }
         }
     }
 }

@@ -100,6 +100,7 @@ namespace CurtainCall2.Tests
                 string blacklist = File.ReadAllText(BlacklistFile);
                 using (LockScreen lockScreen = new LockScreen())
                 {
+                    DataSet passed = lockScreen.Part<DataSet>("ds");
                     DoubleClickTheCloseMark(lockScreen.Form, Press("btnRestart"), setup =>
                     {
                         Get<TabControl>(setup, "tabControl1").SelectedIndex = 1;
@@ -108,6 +109,7 @@ namespace CurtainCall2.Tests
                         Get<MenuItem>(setup, "mnuCancel").PerformClick();
                     });
                     Assert.Equal(0, lockScreen.Part<DataSet>("ds").Tables[0].Rows.Count);
+                    Assert.Equal(0, passed.Tables[0].Rows.Count);
                 }
                 Assert.Equal(config, File.ReadAllText(ConfigFile));
                 Assert.Equal(blacklist, File.ReadAllText(BlacklistFile));
@@ -138,6 +140,8 @@ namespace CurtainCall2.Tests
                     save.PerformClick();
                     number.Text = "5550000";
                     save.PerformClick();
+                    number.Text = "5551111";
+                    save.PerformClick();
                     Assert.Equal("5550000", table.Rows[1][0]);
                     grid.CurrentCell = new DataGridCell(0, 0);
                     Call(setup, "dgPhoneNumbers_Click", grid, EventArgs.Empty);
@@ -147,9 +151,13 @@ namespace CurtainCall2.Tests
                     save.PerformClick();
                     Assert.Equal("5559999", table.Rows[0][0]);
                     Assert.Equal("True", table.Rows[0][1]);
-                    grid.CurrentCell = new DataGridCell(1, 0);
-                    Call(setup, "dgPhoneNumbers_Click", grid, EventArgs.Empty);
-                    Answering(Get<Button>(setup, "btnDeletePhone").PerformClick, Answer);
+                    foreach (string below in new[] { "5550000", "5551111" })
+                    {
+                        grid.CurrentCell = new DataGridCell(1, 0);
+                        Call(setup, "dgPhoneNumbers_Click", grid, EventArgs.Empty);
+                        Assert.Equal(below, number.Text);
+                        Answering(Get<Button>(setup, "btnDeletePhone").PerformClick, Answer);
+                    }
                     Get<MenuItem>(setup, "mnuSaveBlacklist").PerformClick();
                 }
                 DataSet saved = new CurtainCallControls.CurtainCallXML().xmlFileToDataSet(

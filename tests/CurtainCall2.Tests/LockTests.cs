@@ -288,8 +288,10 @@ namespace CurtainCall2.Tests
                 form.unlockScreen();
                 Call(form, "NewCall_ChangeOccurred", null, new ChangeEventArgs("Phone_CallDialing"));
                 Assert.True(form.Visible);
-                Assert.Contains("ShowWindow(TGCommonInterface, 6)",
+                form.unlockScreen();
+                Assert.Contains("ShowWindow(TGCommonInterface, 0)",
                     Printed(() => Call(form, "CallTalking_ChangeOccurred", null, new ChangeEventArgs(0))));
+                Assert.True(form.Visible);
             }
         }
     }

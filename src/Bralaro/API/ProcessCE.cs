@@ -34,8 +34,8 @@ namespace Bralaro.API
         /// any other value.
         /// </summary>
         private const int TRUE = 1;
-        private const int SW_HIDE = 6;
-        private const int SW_MAXIMIZE = 7;
+        private const int SW_HIDE = 0;
+        private const int SW_MAXIMIZE = 3;
         #endregion Constants
         #region PInvokes
         #region Application Closing Functions
@@ -193,7 +193,7 @@ namespace Bralaro.API
             // Only terminate access is requested.
             const int PROCESS_TERMINATE = 1;
             IntPtr hProcess = OpenProcess(PROCESS_TERMINATE, false, (int)pid);
-            if (hProcess == (IntPtr)(-1))
+            if (hProcess == IntPtr.Zero)
                 throw new Win32Exception(Marshal.GetLastWin32Error(), Resources.openprocessthrow);
             try
             {
