@@ -7,7 +7,7 @@ namespace CurtainCall2
 {
     /// <summary>
     /// The lock screen's alerts: missed calls, unread texts, unread e-mail and voicemail. None is
-    /// shown while DoNotDistrub is set.
+    /// shown while DoNotDisturb is set.
     /// </summary>
     public class CellContactNotification : System.Windows.Forms.UserControl
     {
@@ -55,7 +55,7 @@ namespace CurtainCall2
         }
 
         /// <summary>Setting it shows or hides the alerts at once.</summary>
-        public bool DoNotDistrub
+        public bool DoNotDisturb
         {
             get { return bDoNotDisturb; }
             set

@@ -562,15 +562,14 @@ namespace CurtainCall2
                        }
                        updateInterface();
                        frmSet.Dispose();
-                       frmSet.Dispose();
                    }
                    if(frmCls.Result.Equals("top"))
                    {
                       // Turning on picks vibrate or muted from VibeMode. Turning off restores the
                       // normal profile. The control flag and the form flag are kept equal.
-                      if (cellNotify.DoNotDistrub == false)
+                      if (cellNotify.DoNotDisturb == false)
                       {
-                         cellNotify.DoNotDistrub = true;
+                         cellNotify.DoNotDisturb = true;
                          DoNotDisturb = true;
                          if(sVibeMode.Equals("Vibrate")) {
                              PhoneFunctions.phoneProfile.SetProfileVibrate();
@@ -582,7 +581,7 @@ namespace CurtainCall2
                       else
                       {
                          PhoneFunctions.phoneProfile.SetProfileNormal();
-                         cellNotify.DoNotDistrub = false;
+                         cellNotify.DoNotDisturb = false;
                          DoNotDisturb = false;
                       }
                       updateInterface();
@@ -593,7 +592,7 @@ namespace CurtainCall2
             }
             catch (Exception ex)
             {
-               System.Windows.Forms.MessageBox.Show(ex.Message.ToString(), "CC.frmClose");
+               System.Windows.Forms.MessageBox.Show(ex.Message, "CC.frmClose");
             }
         }
         private void picPhoto_MouseMove(object sender, MouseEventArgs e)
@@ -708,7 +707,6 @@ namespace CurtainCall2
                 {
                     return;
                 }
-                SystemState lSysState = (SystemState)sender;
                 // With a keyboard present and the display at 90 or 270 degrees, the lock is
                 // dismissed unless a call is incoming or the new display value is "On".
                 if (SystemState.KeyboardPresent & ((Math.Abs(SystemState.DisplayRotation).Equals(90)) | Math.Abs(SystemState.DisplayRotation).Equals(270)))
@@ -816,7 +814,7 @@ namespace CurtainCall2
         private void doNotShowInterface()
         {
             IntPtr hFormHandle = FindWindow("TGCommonInterface", null);
-            ShowWindow(hFormHandle, (1));
+            ShowWindow(hFormHandle, 1);
             uninstallHook();
         }
         private void installHook()
@@ -912,7 +910,7 @@ namespace CurtainCall2
                         break;
                     case "CurtainCall/DoNotDisturb":
                         DoNotDisturb = Convert.ToBoolean(sValue);
-                        cellNotify.DoNotDistrub = DoNotDisturb;
+                        cellNotify.DoNotDisturb = DoNotDisturb;
                         break;
                     case "CurtainCall/VibeMode":
                         sVibeMode = sValue;

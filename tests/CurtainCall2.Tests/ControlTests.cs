@@ -85,7 +85,7 @@ namespace CurtainCall2.Tests
             Assert.False(Get<Label>(alerts, "lblTexts").Visible);
             Assert.Equal("1 new e-mail", Get<Label>(alerts, "lblEmail").Text);
             Assert.True(Get<Label>(alerts, "lblVoicemail").Visible);
-            alerts.DoNotDistrub = true;
+            alerts.DoNotDisturb = true;
             foreach (string alert in new[] { "lblMissedCalls", "lblEmail", "lblVoicemail" })
                 Assert.False(Get<Label>(alerts, alert).Visible);
         }
