@@ -33,7 +33,7 @@ namespace CurtainCall2
             this.btnDeletePhone = new System.Windows.Forms.Button();
             this.dgPhoneNumbers = new System.Windows.Forms.DataGrid();
             this.contextMenu1 = new System.Windows.Forms.ContextMenu();
-            this.mnuEditPhone = new System.Windows.Forms.MenuItem();
+            this.mnuNewPhone = new System.Windows.Forms.MenuItem();
             this.mnuDeletePhone = new System.Windows.Forms.MenuItem();
             this.tabControl1.SuspendLayout();
             this.tabPage1.SuspendLayout();
@@ -236,7 +236,7 @@ namespace CurtainCall2
             this.btnSavePhone.Name = "btnSavePhone";
             this.btnSavePhone.Size = new System.Drawing.Size(72, 22);
             this.btnSavePhone.Text = "New";
-            this.btnSavePhone.Click += new System.EventHandler(this.btnDeletePhone_Click);
+            this.btnSavePhone.Click += new System.EventHandler(this.btnSavePhone_Click);
             // 
             // btnDeletePhone
             // 
@@ -257,13 +257,13 @@ namespace CurtainCall2
             // 
             // contextMenu1
             // 
-            this.contextMenu1.MenuItems.Add(this.mnuEditPhone);
+            this.contextMenu1.MenuItems.Add(this.mnuNewPhone);
             this.contextMenu1.MenuItems.Add(this.mnuDeletePhone);
             // 
-            // mnuEditPhone
+            // mnuNewPhone
             // 
-            this.mnuEditPhone.Text = "New";
-            this.mnuEditPhone.Click += new System.EventHandler(this.mnuNewPhone_Click);
+            this.mnuNewPhone.Text = "New";
+            this.mnuNewPhone.Click += new System.EventHandler(this.mnuNewPhone_Click);
             // 
             // mnuDeletePhone
             // 

@@ -18,13 +18,13 @@ namespace CurtainCall2
         /// The caller's DataSet is kept by reference, so row edits made on this form change the
         /// caller's table directly.
         /// </summary>
-        public frmSetup(System.Data.DataSet dsOpenApplicaitons)
+        public frmSetup(System.Data.DataSet dsOpenApplications)
         {
             //
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            dsPhoneNumbers = dsOpenApplicaitons;
+            dsPhoneNumbers = dsOpenApplications;
         }
         System.ComponentModel.IContainer components = null;
         System.Windows.Forms.MainMenu mainMenu1;
@@ -53,7 +53,7 @@ namespace CurtainCall2
         System.Windows.Forms.DataGridTableStyle DataGridTableStyle1;
         System.Windows.Forms.DataGridTextBoxColumn DataGridTextBoxColumn1;
         System.Windows.Forms.ContextMenu contextMenu1;
-        System.Windows.Forms.MenuItem mnuEditPhone;
+        System.Windows.Forms.MenuItem mnuNewPhone;
         System.Windows.Forms.MenuItem mnuDeletePhone;
         System.Windows.Forms.CheckBox chkCallAllowOnce;
         System.Windows.Forms.CheckBox chkPlayCalls;
@@ -69,11 +69,11 @@ namespace CurtainCall2
         /// Convert.ToInt16 rounds to 233. The settings file has to be loaded before
         /// AssignConfigurationValues("Assign") copies its rows into the controls.
         /// </summary>
-        private void frmSetup_Load(object e, System.EventArgs s)
+        private void frmSetup_Load(object sender, System.EventArgs e)
         {
             // max width on the panels
-                        this.panel1.Width = (int)Convert.ToInt16(this.Width * 0.97);
-                        this.panel2.Width = (int)Convert.ToInt16(this.Width * 0.97);
+                        this.panel1.Width = Convert.ToInt16(this.Width * 0.97);
+                        this.panel2.Width = Convert.ToInt16(this.Width * 0.97);
 
                         //Load preferences XML into dataset
                         dsLocalData = curtainCallXML1.xmlFileToDataSet("\\application files\\CurtainCall2-Phonefunctions\\configCurtain2.xml");
@@ -103,8 +103,7 @@ namespace CurtainCall2
             aTextColumn.MappingName = "PhoneNumberString";
             aTextColumn.HeaderText = "Caller Id";
             // set the column width to 65% of the DataGrid width
-            aTextColumn.Width = (int)
-                Convert.ToInt16(dgPhoneNumbers.Width * 0.65);
+            aTextColumn.Width = Convert.ToInt16(dgPhoneNumbers.Width * 0.65);
 
             // Add to the TableStyle GridColumnStyles property
             aTableStyle.GridColumnStyles.Add(aTextColumn);
@@ -117,23 +116,22 @@ namespace CurtainCall2
             TextColumn2.MappingName = "BlockCalls";
             TextColumn2.HeaderText = "Block";
             // set the column width to 35% of the DataGrid width
-            TextColumn2.Width = (int)
-                Convert.ToInt16(dgPhoneNumbers.Width * 0.35);
+            TextColumn2.Width = Convert.ToInt16(dgPhoneNumbers.Width * 0.35);
             aTableStyle.GridColumnStyles.Add(TextColumn2);
 
             dgPhoneNumbers.TableStyles.Add(aTableStyle);
         }
-        private void chkMuteRingTone_CheckedChanged(object e, System.EventArgs s)
+        private void chkMuteRingTone_CheckedChanged(object sender, System.EventArgs e)
         {
 
         }
 
-        private void chkGradVibrate_CheckedChanged(object e, System.EventArgs s)
+        private void chkGradVibrate_CheckedChanged(object sender, System.EventArgs e)
         {
 
         }
 
-        private void chkVibrateOnVoiceMail_CheckedChanged(object e, System.EventArgs s)
+        private void chkVibrateOnVoiceMail_CheckedChanged(object sender, System.EventArgs e)
         {
 
         }
@@ -146,7 +144,7 @@ namespace CurtainCall2
 		private void saveEdit(int rowNumber)
         {
             this.btnSavePhone.Text = "New";
-            dsPhoneNumbers.Tables[0].DefaultView[rowNumber][0] = this.txtPhoneNumber.Text.ToString();
+            dsPhoneNumbers.Tables[0].DefaultView[rowNumber][0] = this.txtPhoneNumber.Text;
             dsPhoneNumbers.Tables[0].DefaultView[rowNumber][1] = this.chkCallAllowOnce.Checked.ToString();
             dsPhoneNumbers.AcceptChanges();
             this.txtPhoneNumber.Text = "";
@@ -165,7 +163,7 @@ namespace CurtainCall2
             this.chkCallAllowOnce.Checked = false;
         }
 
-        private void btnDeletePhone_Click(object e, System.EventArgs s)
+        private void btnSavePhone_Click(object sender, System.EventArgs e)
         {
             System.Data.DataRow aPhoneRecord;
 
@@ -184,7 +182,7 @@ namespace CurtainCall2
                 if (this.btnSavePhone.Text.Equals("New"))
                 {
                     // Whitespace-only input is rejected, but accepted input is stored untrimmed.
-                    if (((object)this.txtPhoneNumber.Text).ToString().Trim().Length.Equals(0))
+                    if (this.txtPhoneNumber.Text.Trim().Length.Equals(0))
                     {
                         MessageBox.Show("You need to enter a phone number!");
                     }
@@ -200,7 +198,7 @@ namespace CurtainCall2
                         aPhoneRecord = dsPhoneNumbers.Tables[0].NewRow();
                         // The new row stays uncommitted until the next AcceptChanges, so
                         // cancelEdit can still remove it.
-                        aPhoneRecord[0] = ((object)txtPhoneNumber.Text).ToString();
+                        aPhoneRecord[0] = txtPhoneNumber.Text;
                         aPhoneRecord[1] = System.Convert.ToString(this.chkCallAllowOnce.Checked);
                         dsPhoneNumbers.Tables[0].Rows.Add(aPhoneRecord);
                         this.txtPhoneNumber.Text = "";
@@ -211,16 +209,16 @@ namespace CurtainCall2
             }
 
         }
-        private void txtPhoneNumber_KeyPress(object e, System.Windows.Forms.KeyPressEventArgs s)
+        private void txtPhoneNumber_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
 
         }
 
-        private void chkRadioMode_CheckedChanged(object e, System.EventArgs s)
+        private void chkRadioMode_CheckedChanged(object sender, System.EventArgs e)
         {
 
         }
-    	private void mnuNewPhone_Click(object e, System.EventArgs s)
+    	private void mnuNewPhone_Click(object sender, System.EventArgs e)
         {
             this.btnSavePhone.Text = "New";
             this.btnDeletePhone.Enabled = false;
@@ -229,18 +227,18 @@ namespace CurtainCall2
             this.Refresh();
         }
 
-        private void chkCallAllowOnce_CheckStateChanged(object e, System.EventArgs s)
+        private void chkCallAllowOnce_CheckStateChanged(object sender, System.EventArgs e)
         {
 
         }
 
-        private void dgPhoneNumbers_Click(object e, System.EventArgs s)
+        private void dgPhoneNumbers_Click(object sender, System.EventArgs e)
         {
             // The grid's current row number indexes the table's default view, which the grid
             // lists, so rows marked deleted are skipped as they are in the grid. Column 1 must hold
             // "True" or "False", or Convert.ToBoolean throws FormatException.
-            this.txtPhoneNumber.Text = ((object)dsPhoneNumbers.Tables[0].DefaultView[dgPhoneNumbers.CurrentCell.RowNumber][0]).ToString();
-            this.chkCallAllowOnce.Checked = System.Convert.ToBoolean(((object)dsPhoneNumbers.Tables[0].DefaultView[dgPhoneNumbers.CurrentCell.RowNumber][1]).ToString());
+            this.txtPhoneNumber.Text = dsPhoneNumbers.Tables[0].DefaultView[dgPhoneNumbers.CurrentCell.RowNumber][0].ToString();
+            this.chkCallAllowOnce.Checked = System.Convert.ToBoolean(dsPhoneNumbers.Tables[0].DefaultView[dgPhoneNumbers.CurrentCell.RowNumber][1].ToString());
             this.btnDeletePhone.Text = "Delete";
             this.btnDeletePhone.Enabled = true;
             this.btnSavePhone.Text = "Save";
@@ -248,7 +246,7 @@ namespace CurtainCall2
 
 
         }
-        void mnuDeletePhone_Click(object e, System.EventArgs s)
+        void mnuDeletePhone_Click(object sender, System.EventArgs e)
         {
             // The default button is Cancel, so pressing Enter keeps the number. Delete only marks
             // the row. It stays restorable by cancelEdit until the next AcceptChanges, which
@@ -277,22 +275,20 @@ namespace CurtainCall2
             // "Sample12345" gives "\Application Files\Sample\fileAction.txt". A folder name
             // shorter than five characters makes Substring throw.
             string filename = @"\Application Files\" + array[array.Length - 2].Substring(0, array[array.Length - 2].Length - 5) + @"\fileAction.txt";
-            string i = "";
+            string value = "";
             int j;
-            bool b;
             for (j = 0; j < dsLocalData.Tables[0].Rows.Count; j++)
             {
-                i = ((object)dsLocalData.Tables[0].Rows[j][1]).ToString();
-                string v = ((object)dsLocalData.Tables[0].Rows[j][0]).ToString();
-                if (v != null)
+                value = dsLocalData.Tables[0].Rows[j][1].ToString();
+                string name = dsLocalData.Tables[0].Rows[j][0].ToString();
+                if (name != null)
                 {
-                    switch (v)
+                    switch (name)
                     {
                         case "Call Identification":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
-                                this.txtFilename.Text = i;
+                                this.txtFilename.Text = value;
                             }
                             else
                             {
@@ -300,13 +296,12 @@ namespace CurtainCall2
                             }
                             break;
                         case "Action":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
                                 // The stored value is the combo box index. Non-numeric text makes
                                 // Convert.ToInt16 throw, and an index outside the item list throws
                                 // ArgumentOutOfRangeException.
-                                this.cboWakeupKey.SelectedIndex = (int)Convert.ToInt16(i);
+                                this.cboWakeupKey.SelectedIndex = Convert.ToInt16(value);
                             }
                             else
                             {
@@ -314,12 +309,11 @@ namespace CurtainCall2
                             }
                             break;
                         case "System":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
                                 // Boolean settings are stored as "True" or "False" text. Any other
                                 // value makes Convert.ToBoolean throw FormatException.
-                                this.chkBlockFlightMode.Checked = Convert.ToBoolean(i);
+                                this.chkBlockFlightMode.Checked = Convert.ToBoolean(value);
                             }
                             else
                             {
@@ -327,10 +321,9 @@ namespace CurtainCall2
                             }
                             break;
 						case "Mute Sound":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
-                                this.chkMuteSound.Checked = Convert.ToBoolean(i);
+                                this.chkMuteSound.Checked = Convert.ToBoolean(value);
                             }
                             else
                             {
@@ -338,10 +331,9 @@ namespace CurtainCall2
                             }
                             break;
 						case "Voice Notes":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
-                                this.chkBlockVoiceNotes.Checked = Convert.ToBoolean(i);
+                                this.chkBlockVoiceNotes.Checked = Convert.ToBoolean(value);
                             }
                             else
                             {
@@ -349,10 +341,9 @@ namespace CurtainCall2
                             }
                             break;
 						case "System Soft Keys":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
-                                this.chkBlockSystellus.Checked = Convert.ToBoolean(i);
+                                this.chkBlockSystellus.Checked = Convert.ToBoolean(value);
                             }
                             else
                             {
@@ -360,10 +351,9 @@ namespace CurtainCall2
                             }
                             break;
 						case "Play Calls":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
-                                this.chkPlayCalls.Checked = Convert.ToBoolean(i);
+                                this.chkPlayCalls.Checked = Convert.ToBoolean(value);
                             }
                             else
                             {
@@ -371,10 +361,9 @@ namespace CurtainCall2
                             }
                             break;
 						case "Play Messages":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
-                                this.chkPlayMessages.Checked = Convert.ToBoolean(i);
+                                this.chkPlayMessages.Checked = Convert.ToBoolean(value);
                             }
                             else
                             {
@@ -382,10 +371,9 @@ namespace CurtainCall2
                             }
                             break;
 						case "Play Calendar Reminders":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
-                                this.chkPlayCalendar.Checked = Convert.ToBoolean(i);
+                                this.chkPlayCalendar.Checked = Convert.ToBoolean(value);
                             }
                             else
                             {
@@ -393,14 +381,13 @@ namespace CurtainCall2
                             }
                             break;
                         case "Blacklist Action":
-                            b = !wayToWork.Equals("Assign");
-                            if (!b)
+                            if (wayToWork.Equals("Assign"))
                             {
                                 // A value that is neither string leaves both buttons unchecked.
                                 // When writing, anything other than Allow Once is saved as "Block
                                 // Once".
-                                this.optAllowOnce.Checked = i.Equals("Allow Once");
-                                this.optBlockOnce.Checked = i.Equals("Block Once");
+                                this.optAllowOnce.Checked = value.Equals("Allow Once");
+                                this.optBlockOnce.Checked = value.Equals("Block Once");
                             }
                             else if (this.optAllowOnce.Checked)
                             {
@@ -418,24 +405,21 @@ namespace CurtainCall2
             // Only "Save" commits the table and syncs the marker file. Every other mode, including
             // "Assign", sets the hardware-key checkbox from whether the file exists, so that
             // setting is held by the file, not the XML.
-            b = !wayToWork.Equals("Save");
-            if (!b)
+            if (wayToWork.Equals("Save"))
             {
                 dsLocalData.AcceptChanges();
                 // If the checkbox is cleared and the file exists, the file is deleted. If the
                 // checkbox is set and the file is absent, it is created. Otherwise the file
                 // already matches and is left alone.
-                b = !(!this.chkBlockHardwareKeys.Checked & System.IO.File.Exists(filename));
-                if (!b)
+                if (!this.chkBlockHardwareKeys.Checked & System.IO.File.Exists(filename))
                 {
                     System.IO.File.Delete(filename);
                 }
-                b = !(this.chkBlockHardwareKeys.Checked & !System.IO.File.Exists(filename));
-                if (!b)
+                if (this.chkBlockHardwareKeys.Checked & !System.IO.File.Exists(filename))
                 {
                     // The text written is the assembly's code base. The result is not checked, so
                     // a failed write leaves no file and the checkbox loads unchecked next time.
-                    this.WriteTextAsync(codeBase, filename, "Hardware Key Management with CurtainCall2");
+                    this.WriteText(codeBase, filename, "Hardware Key Management with CurtainCall2");
                 }
             }
             else
@@ -451,16 +435,16 @@ namespace CurtainCall2
             }
         }
   
-		private void optAllowOnce_CheckedChanged(object e, System.EventArgs s)
+		private void optAllowOnce_CheckedChanged(object sender, System.EventArgs e)
         {
 
         }
 
-		private void chkVoiceNotes_CheckedChanged(object e, System.EventArgs s)
+		private void chkVoiceNotes_CheckedChanged(object sender, System.EventArgs e)
         {
 
         }
-        void btnSaveBlackList_Click(object e, System.EventArgs s)
+        void btnSaveBlackList_Click(object sender, System.EventArgs e)
         {
             // Only the visible tab's data is written: tab 0 saves the settings XML and any other
             // tab saves the phone list. On tab 0, AssignConfigurationValues("Save") must run first
@@ -484,7 +468,7 @@ namespace CurtainCall2
             DialogResult = DialogResult.OK;
             this.Close();
         }
-        private void btnCancel_Click(object e, System.EventArgs s)
+        private void btnCancel_Click(object sender, System.EventArgs e)
         {
             // cancelEdit rolls back the uncommitted changes of the DataSet the caller passed in,
             // then the field is replaced with a fresh copy read from disk.
@@ -500,40 +484,31 @@ namespace CurtainCall2
         /// replaces an existing file. Any exception, including a null text or message, returns
         /// false.
         /// </summary>
-        private bool WriteTextAsync(string textToWrite, string pathAndFile, string noWhiteSpaceMessage)
+        private bool WriteText(string textToWrite, string pathAndFile, string message)
         {
-            bool flag;
-            string str;
-            int num7;
+            string line;
+            int length;
             System.IO.FileStream stream;
             System.IO.StreamWriter writer;
-            bool blockThisMethod;
+            bool hasSpace;
             try
             {
-                flag = false;
                 textToWrite = textToWrite.Trim();
-                blockThisMethod = textToWrite.IndexOf(' ') > -1;
-
-                if (blockThisMethod)
-                {
-                    flag = true;
-                }
-                str = textToWrite;
+                hasSpace = textToWrite.IndexOf(' ') > -1;
+                line = textToWrite;
                 // The length is taken from the trimmed text before any markers are added.
-                num7 = textToWrite.Length + noWhiteSpaceMessage.Length + 1;
-                blockThisMethod = !flag;
-                if (!blockThisMethod)
+                length = textToWrite.Length + message.Length + 1;
+                if (hasSpace)
                 {
-                    str = "0!." + str + "0!.";
+                    line = "0!." + line + "0!.";
                 }
-                blockThisMethod = (noWhiteSpaceMessage != null) && (noWhiteSpaceMessage.Length > 0);
-                if (blockThisMethod)
+                if ((message != null) && (message.Length > 0))
                 {
-                    str = str + "0!." + noWhiteSpaceMessage;
+                    line = line + "0!." + message;
                 }
                 stream = new System.IO.FileStream(pathAndFile, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
                 writer = new System.IO.StreamWriter(stream);
-                writer.WriteLine(num7.ToString() + "0!." + str);
+                writer.WriteLine(length.ToString() + "0!." + line);
                 writer.Close();
                 stream.Close();
             }
@@ -544,7 +519,7 @@ namespace CurtainCall2
             return true;
         }
 
-        private void chkBlockHardwareKeys_CheckedChanged(object e, System.EventArgs s)
+        private void chkBlockHardwareKeys_CheckedChanged(object sender, System.EventArgs e)
         {
         }
     }
