@@ -9,7 +9,7 @@ namespace CurtainCallControls
             this.phone_signal = new System.Windows.Forms.PictureBox();
             this.lblphonename = new System.Windows.Forms.Label();
             this.lblphonetype = new System.Windows.Forms.Label();
-            this.ImageList_wifi = new System.Windows.Forms.PictureBox();
+            this.wifi_signal = new System.Windows.Forms.PictureBox();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.retBattery = new System.Windows.Forms.ProgressBar();
             this.pictureError = new System.Windows.Forms.PictureBox();
@@ -43,13 +43,13 @@ namespace CurtainCallControls
             this.lblphonetype.Name = "lblphonetype";
             this.lblphonetype.Size = new System.Drawing.Size(62, 12);
             // 
-            // ImageList_wifi
+            // wifi_signal
             // 
-            this.ImageList_wifi.BackColor = System.Drawing.Color.Black;
-            this.ImageList_wifi.Location = new System.Drawing.Point(90, 2);
-            this.ImageList_wifi.Name = "ImageList_wifi";
-            this.ImageList_wifi.Size = new System.Drawing.Size(20, 20);
-            this.ImageList_wifi.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.wifi_signal.BackColor = System.Drawing.Color.Black;
+            this.wifi_signal.Location = new System.Drawing.Point(90, 2);
+            this.wifi_signal.Name = "wifi_signal";
+            this.wifi_signal.Size = new System.Drawing.Size(20, 20);
+            this.wifi_signal.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
             // 
             // pictureBox1
             // 
@@ -105,7 +105,7 @@ namespace CurtainCallControls
             this.Controls.Add(this.phone_signal);
             this.Controls.Add(this.lblphonename);
             this.Controls.Add(this.lblphonetype);
-            this.Controls.Add(this.ImageList_wifi);
+            this.Controls.Add(this.wifi_signal);
             this.Controls.Add(this.pictureBox1);
             this.Controls.Add(this.retBattery);
             this.Controls.Add(this.pictureError);

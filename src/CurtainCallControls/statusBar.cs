@@ -41,7 +41,7 @@ namespace CurtainCallControls
         /// </summary>
         private System.Windows.Forms.ImageList phone_signalstrength;
         private System.Windows.Forms.PictureBox phone_signal;
-        private System.Windows.Forms.PictureBox ImageList_wifi;
+        private System.Windows.Forms.PictureBox wifi_signal;
         /// <summary>
         /// Indexed by wifiSignallevel, which returns 0 to 7, so this list needs at least eight
         /// images.
@@ -85,14 +85,14 @@ namespace CurtainCallControls
             // Setup the A2D environment.
             this.do_A2D();
 
-            // Setup the phone signal strength environment.
-            lblphonename.Text = getSignalLevel();
+            // Setup the phone service status.
+            lblphonename.Text = getServiceStatus();
 
             // Set the the imagelist image.
             phone_signal.Image = phone_signalstrength.Images[signalDisplay(Convert.ToInt16(SystemState.PhoneSignalStrength))];
 
             // Set the the imagelist image.
-            ImageList_wifi.Image = wifi_signalstrength.Images[wifiSignallevel()];
+            wifi_signal.Image = wifi_signalstrength.Images[wifiSignallevel()];
 
             // Setup the phone type environment.
             phonetypeDisplay();
@@ -127,8 +127,8 @@ namespace CurtainCallControls
         {
 
 
-            // Setup the phone signal strength environment.
-            lblphonename.Text = getSignalLevel();
+            // Setup the phone service status.
+            lblphonename.Text = getServiceStatus();
 
             // Set the the imagelist image.
             phone_signal.Image = phone_signalstrength.Images[signalDisplay(Convert.ToInt16(SystemState.PhoneSignalStrength))];
@@ -140,7 +140,7 @@ namespace CurtainCallControls
             
 
             // Set the the imagelist image.
-            ImageList_wifi.Image = wifi_signalstrength.Images[wifiSignallevel()];
+            wifi_signal.Image = wifi_signalstrength.Images[wifiSignallevel()];
 
             // Setup the phone type environment.
             phonetypeDisplay();
@@ -152,9 +152,6 @@ namespace CurtainCallControls
         /// <param name="args">Event handler arguments (ignored).</param>
         private void Battery_Charging(object sender, ChangeEventArgs args)
         {
-            
-            SystemState charging = (SystemState)sender;
-            
             // A charging change refreshes only the network type label.
             phonetypeDisplay();
         }
@@ -166,17 +163,14 @@ namespace CurtainCallControls
         /// <param name="args">Event handler arguments (ignored).</param>
         void signal_change(object sender, ChangeEventArgs args)
         {
-            
-            SystemState signal = (SystemState)sender;
-            
-            lblphonename.Text = getSignalLevel();
+            lblphonename.Text = getServiceStatus();
         }
 
         /// <summary>
         /// This will read the phone service status.
         /// </summary>
         /// <returns>A string showing the phone service status.</returns>
-        private string getSignalLevel()
+        private string getServiceStatus()
         {
             string sReturnValue;
             // Checked in order and the first true flag wins, so home service takes precedence over
@@ -203,8 +197,6 @@ namespace CurtainCallControls
             // The signal image is left unchanged while a call is incoming.
             if (SystemState.PhoneIncomingCall == false)
             {
-                SystemState signal = (SystemState)sender;
-
                 phone_signal.Image = phone_signalstrength.Images[signalDisplay(Convert.ToInt16(SystemState.PhoneSignalStrength))];
             }
         }
@@ -218,7 +210,7 @@ namespace CurtainCallControls
         {
             
             double temp;
-            int _sReturnValue;
+            int iReturnValue;
 
             // Index 0 is used whenever a call is incoming, whatever the strength.
             if (SystemState.PhoneIncomingCall == true)
@@ -234,10 +226,10 @@ namespace CurtainCallControls
                 temp = Convert.ToDouble(_iSignalLevel) / 20;
                 temp = Math.Round(temp, 0);
             
-                _sReturnValue = Convert.ToInt16(temp.ToString ());
+                iReturnValue = Convert.ToInt16(temp);
             }
 
-            return _sReturnValue;
+            return iReturnValue;
         }
         #endregion Signal Display
 
@@ -282,39 +274,38 @@ namespace CurtainCallControls
         private int wifiSignallevel()
         {
             object value;
-            Object mannerStat;
+            string status;
             // A missing value yields the "" default. If the key itself is missing, GetValue
             // returns null and the ToString call below throws.
             value = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\System\\State\\Hardware", "Wi-Fi Signal", "");
-            mannerStat = value.ToString();
+            status = value.ToString();
             // A Wi-Fi signal text returns index 6 or 7 at once, and the later checks are skipped.
-            if (mannerStat.ToString().Contains("Association OK Signal OK"))
+            if (status.Contains("Association OK Signal OK"))
                 return 6;
-            else if (mannerStat.ToString().Contains("Association OK Signal Bad"))
+            else if (status.Contains("Association OK Signal Bad"))
                 return 7;
             // Reached only when the Wi-Fi text matches neither pattern. "Charging" maps to 6 and
             // "Full" maps to 7.
             value = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\System\\State\\Hardware", "External Power", "");
-            mannerStat = value.ToString();
-            if (mannerStat.ToString().Contains("Charging"))
+            status = value.ToString();
+            if (status.Contains("Charging"))
                 return 6;
-            else if (mannerStat.ToString().Contains("Full"))
+            else if (status.Contains("Full"))
                 return 7;
             // Only these exact values give indexes 1 to 5, and any other value gives 0.
             int sound = 0;
             waveOutGetVolume(IntPtr.Zero, ref sound);
-            int ss = sound;
-            if (ss == 0)
+            if (sound == 0)
                 return 0;
-            else if (ss == 0x33333333)
+            else if (sound == 0x33333333)
                 return 1;
-            else if (ss == 0x66666666)
+            else if (sound == 0x66666666)
                 return 2;
-            else if (ss == unchecked((int)0x99999999))
+            else if (sound == unchecked((int)0x99999999))
                 return 3;
-            else if (ss == unchecked((int)0xcccccccc))
+            else if (sound == unchecked((int)0xcccccccc))
                 return 4;
-            else if (ss == unchecked((int)0xffffffff))
+            else if (sound == unchecked((int)0xffffffff))
                 return 5;
             else
                 return 0;

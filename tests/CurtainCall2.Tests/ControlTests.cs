@@ -44,7 +44,7 @@ namespace CurtainCall2.Tests
         public void ServiceIsTheFirstStateThatHolds(string service, params string[] device)
         {
             Device(device);
-            Assert.Equal(service, Call(new statusBar(), "getSignalLevel"));
+            Assert.Equal(service, Call(new statusBar(), "getServiceStatus"));
         }
 
         [Theory]
