@@ -7,11 +7,11 @@ namespace CurtainCall2
     public class internalMessageWindow : MessageWindow
     {
         public const int WM_HOTKEY = 0x0312;
-        System.Windows.Forms.Form theFormRefered;
+        System.Windows.Forms.Form theFormReferred;
 
-        public internalMessageWindow(Form referedForm)
+        public internalMessageWindow(Form referredForm)
         {
-            theFormRefered = referedForm;
+            theFormReferred = referredForm;
         }
 
         /// <summary>
@@ -20,12 +20,10 @@ namespace CurtainCall2
         /// </summary>
         protected override void WndProc(ref Microsoft.WindowsCE.Forms.Message msg)
         {
-            Form1 curtainCall2Form = (Form1)theFormRefered;
+            Form1 curtainCall2Form = (Form1)theFormReferred;
             if (curtainCall2Form.bBlockHardwareKeys)
             {
-                int iMsg = msg.Msg;
-
-                switch (iMsg)
+                switch (msg.Msg)
                 {
                     case WM_HOTKEY:
                         break;

@@ -31,9 +31,7 @@ namespace CurtainCallControls
         /// <returns>true or false</returns>
         public bool fileExists(string strFilename)
         {
-            bool rtn = System.IO.File.Exists(strFilename);
-
-            return rtn;
+            return System.IO.File.Exists(strFilename);
         }
 
         /// <summary>
@@ -115,9 +113,7 @@ namespace CurtainCallControls
         public string GetAssemblyPath()
         {
             // CodeBase gives the assembly's own file, and GetDirectoryName removes the file name.
-            string path = Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
-
-            return path;
+            return Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
         }
 
         /// <summary>

@@ -21,7 +21,6 @@ namespace PhoneFunctions
 
         private static CALLLOGENTRY makeCallLogEntry()
         {
-            IntPtr pChandle = IntPtr.Zero;
             CALLLOGENTRY cle = new CALLLOGENTRY();
             return cle;
         }

@@ -10,9 +10,9 @@ namespace PhoneFunctions
         /// this is a virtual keypress assigned to the End Key which
         /// this module depends on to be pressed
         /// </summary>
-        private const int VK_TDELETE = 0x73; //End Key function
+        private const int VK_TEND = 0x73; //End Key function
         // Answer / Send Keys
-        private const int VIRTUALKEY = 0x72; //I want F3
+        private const int VK_TTALK = 0x72; //Talk Key, F3
         private const int KEYEVENTF_KEYUP = 0x2;
         #endregion
         #region Entities
@@ -32,8 +32,8 @@ namespace PhoneFunctions
         {
             // A key-down followed by a key-up flagged KEYEVENTF_KEYUP makes one complete press.
             // Without the key-up, the key would stay reported as held.
-            MyRef.keybd_event(VK_TDELETE, 0, 0, 0);
-            MyRef.keybd_event(VK_TDELETE, 0, KEYEVENTF_KEYUP, 0);
+            MyRef.keybd_event(VK_TEND, 0, 0, 0);
+            MyRef.keybd_event(VK_TEND, 0, KEYEVENTF_KEYUP, 0);
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace PhoneFunctions
         static public void Answer()
         {
             // Same down-then-up pair as Drop, so the key is not left held.
-            MyRef.keybd_event(VIRTUALKEY, 0, 0, 0);
-            MyRef.keybd_event(VIRTUALKEY, 0, KEYEVENTF_KEYUP, 0);
+            MyRef.keybd_event(VK_TTALK, 0, 0, 0);
+            MyRef.keybd_event(VK_TTALK, 0, KEYEVENTF_KEYUP, 0);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace PhoneFunctions
         {
             SNDFILEINFO sndfi = new SNDFILEINFO();
             sndfi.sstType = SND_SOUNDTYPE.On;
-            uint res = SndSetSound(SND_EVENT.All, ref sndfi, true);
+            SndSetSound(SND_EVENT.All, ref sndfi, true);
             AudioUpdateFromRegistry();
         }
 
@@ -30,7 +30,7 @@ namespace PhoneFunctions
         {
             SNDFILEINFO sndfi = new SNDFILEINFO();
             sndfi.sstType = SND_SOUNDTYPE.Vibrate;
-            uint res = SndSetSound(SND_EVENT.All, ref sndfi, true);
+            SndSetSound(SND_EVENT.All, ref sndfi, true);
             AudioUpdateFromRegistry();
         }
 
@@ -38,7 +38,7 @@ namespace PhoneFunctions
         {
             SNDFILEINFO sndfi = new SNDFILEINFO();
             sndfi.sstType = SND_SOUNDTYPE.None;
-            uint res = SndSetSound(SND_EVENT.All, ref sndfi, true);
+            SndSetSound(SND_EVENT.All, ref sndfi, true);
             AudioUpdateFromRegistry();
         }
     }
